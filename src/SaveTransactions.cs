@@ -117,7 +117,7 @@ public class SaveTransactions : RequestDecoder<SaveTransactions>
             string saveTransactionJson = Prefs.GetString(PrefsKind.SaveTransactions);
             if (!string.IsNullOrEmpty(saveTransactionJson))
             {
-                return Deserialize(saveTransactionJson);
+                return Deserialize(saveTransactionJson) ?? new SaveTransactions();
             }
             return new SaveTransactions();
         }
