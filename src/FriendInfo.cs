@@ -299,10 +299,10 @@ public class FriendInfo : RequestDecoder<FriendInfo>
     /// </summary>
     public void GetAdditionalData(Action<FriendInfoResponse, FriendInfo> additionalCallback, bool forced = false, bool debug = false)
     {
+        // Only the latest callback is kept; an earlier pending caller is replaced.
+        additionalDataCallback = additionalCallback;
         if (uid != string.Empty)
         {
-            // Only the latest callback is kept; an earlier pending caller is replaced.
-            additionalDataCallback = additionalCallback;
             if (friendInfoResponse != null && !forced)
             {
                 if (debug)
