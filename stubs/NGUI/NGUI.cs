@@ -107,7 +107,7 @@ public abstract class UITweener : MonoBehaviour
     public Method method = Method.Linear;
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
-    float factor;
+    internal float factor;
 
     /// <summary>Moves the value; at the end it switches itself off first, then runs onFinished.</summary>
     public void Update()
@@ -123,57 +123,50 @@ public abstract class UITweener : MonoBehaviour
     }
 
     protected abstract void OnUpdate(float f);
+}
 
-    protected static T Begin<T>(GameObject go, float duration) where T : UITweener, new()
+/// <summary>A tween of one Vector3 of the transform, from the value it had at Begin.</summary>
+public abstract class Vector3Tweener : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    protected abstract Vector3 value { get; set; }
+
+    protected override void OnUpdate(float f)
+    {
+        value = new Vector3(from.x + (to.x - from.x) * f, from.y + (to.y - from.y) * f, from.z + (to.z - from.z) * f);
+    }
+
+    protected static T Begin<T>(GameObject go, float duration, Vector3 to) where T : Vector3Tweener, new()
     {
         T tween = go.GetComponent<T>() ?? go.AddComponent<T>();
         tween.duration = duration;
         tween.factor = 0f;
         tween.enabled = true;
+        tween.from = tween.value;
+        tween.to = to;
         return tween;
-    }
-
-    protected static Vector3 Lerp(Vector3 from, Vector3 to, float f)
-    {
-        return new Vector3(from.x + (to.x - from.x) * f, from.y + (to.y - from.y) * f, from.z + (to.z - from.z) * f);
     }
 }
 
-public class TweenPosition : UITweener
+public class TweenPosition : Vector3Tweener
 {
-    public Vector3 from;
-    public Vector3 to;
-
-    protected override void OnUpdate(float f)
-    {
-        transform.localPosition = Lerp(from, to, f);
-    }
+    protected override Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
 
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
     {
-        TweenPosition tween = Begin<TweenPosition>(go, duration);
-        tween.from = go.transform.localPosition;
-        tween.to = pos;
-        return tween;
+        return Begin<TweenPosition>(go, duration, pos);
     }
 }
 
-public class TweenScale : UITweener
+public class TweenScale : Vector3Tweener
 {
-    public Vector3 from;
-    public Vector3 to;
-
-    protected override void OnUpdate(float f)
-    {
-        transform.localScale = Lerp(from, to, f);
-    }
+    protected override Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 
     public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
     {
-        TweenScale tween = Begin<TweenScale>(go, duration);
-        tween.from = go.transform.localScale;
-        tween.to = scale;
-        return tween;
+        return Begin<TweenScale>(go, duration, scale);
     }
 }
 
