@@ -181,8 +181,7 @@ public static class Friends
     /// </summary>
     public static void GetFriendInfoResponse(FriendInfo friend, Action<FriendInfoResponse, bool> callback, bool debug)
     {
-        var request = (FriendInfoRequest) Server.WrapRequest(new FriendInfoRequest { uid = friend.uid });
-        Server.SendPostRequest(request, delegate(WWWRequest answer)
+        Server.SendPostRequest(Server.WrapRequest(new FriendInfoRequest { uid = friend.uid }), delegate(WWWRequest answer)
         {
             callback(answer.error == null ? FriendInfoResponse.Deserialize(answer.text) : null, debug);
         });

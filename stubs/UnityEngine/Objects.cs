@@ -29,7 +29,7 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? ((Component) (Object) original).gameObject;
             var map = new Dictionary<Object, Object>();
-            GameObject copy = source.CloneTree(map);
+            source.CloneTree(map);
             foreach (var pair in map)
             {
                 if (pair.Value is Component component && !(component is Transform))
