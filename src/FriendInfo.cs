@@ -79,7 +79,7 @@ public class FriendInfo : RequestDecoder<FriendInfo>
             result.requestData = new Dictionary<GiftType, long>();
             foreach (var pair in requestDataObj)
             {
-                // Keys that are empty or fail to parse fall back to LIFE.
+                // Empty keys fall back to LIFE; keys that fail to parse are skipped.
                 var giftType = GiftType.LIFE;
                 try
                 {
@@ -92,12 +92,12 @@ public class FriendInfo : RequestDecoder<FriendInfo>
                 catch (Exception ex)
                 {
                     Debug.LogError("Enum parse error " + ex);
+                    continue;
                 }
 
                 long giftAfterValue = pair.Value.Long;
 
-                // Add throws if two keys map to the same gift type, for example two bad keys that
-                // both fall back to LIFE.
+                // Add throws if two keys map to the same gift type, for example an empty key and LIFE.
                 result.requestData.Add(giftType, giftAfterValue);
             }
         }
@@ -389,8 +389,8 @@ public class FriendInfo : RequestDecoder<FriendInfo>
                 {
                     SetTexture(loading, photoTexture, photoW, photoH);
                 }
-                www.Dispose();
             }
+            www.Dispose();
         }
         else
         {

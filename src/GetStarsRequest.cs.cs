@@ -29,8 +29,7 @@ public class GetStarsResponse
             response.stars = new Dictionary<Campaign, Dictionary<int, int>>();
             foreach (KeyValuePair<string, JSONValue> campaignPair in starsJson)
             {
-                // Keys that are empty or fail to parse fall back to Campaign.None, so two such
-                // keys collide and Add throws on the second.
+                // Empty keys fall back to Campaign.None; keys that fail to parse are skipped.
                 Campaign campaign = Campaign.None;
                 try
                 {
@@ -45,6 +44,7 @@ public class GetStarsResponse
                 catch (Exception ex)
                 {
                     Debug.LogError("Enum parse error " + ex);
+                    continue;
                 }
                 Dictionary<int, int> levelStars = new Dictionary<int, int>();
                 foreach (KeyValuePair<string, JSONValue> levelStarsPair in campaignPair.Value.Obj)

@@ -32,8 +32,7 @@ public class LevelsStatus
             dest.levels = new Dictionary<Campaign, CampaignInfo>();
             foreach (var pair in jsonLevels)
             {
-                // Keys that fail to parse fall back to Campaign.None; two such keys make Add throw
-                // on the duplicate.
+                // Empty keys fall back to Campaign.None; keys that fail to parse are skipped.
                 Campaign key = Campaign.None;
                 try
                 {
@@ -46,6 +45,7 @@ public class LevelsStatus
                 catch (Exception ex)
                 {
                     Debug.LogError("Enum parse error " + ex);
+                    continue;
                 }
                 // A non-object value yields whatever Obj returns, and a null passed to
                 // DeserializeJson gives a null entry.

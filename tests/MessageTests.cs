@@ -81,27 +81,30 @@ public class MessageTests : SceneTest
     }
 
     [Fact]
-    public void UnknownEnumNamesFallBackAndAreLogged()
+    public void UnknownEnumNamesFallBackOrAreSkippedAndLogged()
     {
         CustomPrice price = null;
         SpecialEvent special = null;
         ChallengeEvent challenge = null;
         FriendInfo friend = null;
         LevelsStatus status = null;
+        GetStarsResponse stars = null;
         string log = Logged(delegate
         {
             price = CustomPrice.Deserialize("{\"originProductId\":\"Nope\",\"targetProductId\":\"\\\\u004eone\",\"startTo\":5}");
             special = SpecialEvent.Deserialize("{\"eventType\":\"Nope\"}");
             challenge = ChallengeEvent.Deserialize("{\"rewardType\":\"Nope\",\"eventType\":\"\\\\u0053ALE_POPUP\",\"levels\":3}");
-            friend = FriendInfo.Deserialize("{\"requestData\":{\"Nope\":1}}");
-            status = LevelsStatus.Deserialize("{\"levels\":{\"Nope\":{}}}");
+            friend = FriendInfo.Deserialize("{\"requestData\":{\"Nope\":1,\"LIFE\":7,\"Gone\":2}}");
+            status = LevelsStatus.Deserialize("{\"levels\":{\"Nope\":{},\"Gone\":{},\"Desert\":{\"lastLevel\":2}}}");
+            stars = GetStarsResponse.Deserialize("{\"stars\":{\"Nope\":{\"1\":3},\"Gone\":{\"1\":2}}}");
         });
         Assert.Equal((PurchaseKind.None, PurchaseKind.None, 5L), (price.originProductId, price.targetProductId, price.startTo));
         Assert.Equal(SpecialEventType.SALE_POPUP, special.eventType);
         Assert.Equal((RewardType.RUBIES, 3), (challenge.rewardType, challenge.levels));
-        Assert.True(friend.requestData.ContainsKey(GiftType.LIFE));
-        Assert.True(status.levels.ContainsKey(Campaign.None));
-        Assert.Equal(5, log.Split("Enum parse error").Length - 1);
+        Assert.Equal(new Dictionary<GiftType, long> { { GiftType.LIFE, 7 } }, friend.requestData);
+        Assert.Equal(new[] { Campaign.Desert }, status.levels.Keys);
+        Assert.Empty(stars.stars);
+        Assert.Equal(9, log.Split("Enum parse error").Length - 1);
     }
 
     [Fact]
