@@ -16,7 +16,7 @@ public abstract class TargetItem : MonoBehaviour
     /// <summary>
     /// The level being played.
     /// </summary>
-    public LevelConfigAbstract currentLevelCod
+    public LevelConfigAbstract currentLevel
     {
         get { return The.levelAbstract; }
     }

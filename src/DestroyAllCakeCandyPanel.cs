@@ -11,7 +11,7 @@ public class DestroyAllCakeCandyPanel : TargetItem {
 	int GetTotalNoOfPyramids() {
 		if (! GameLogicAbstract.GameInProgress() ) {
 			Debug.LogWarning("no The.gameLogic found for TotalNoOfPyramids item");
-			return currentLevelCod.GetTotalNoOfCakes();
+			return currentLevel.GetTotalNoOfCakes();
 		}
 		return The.gameLogic.TotalNoOfCakes;
 	}

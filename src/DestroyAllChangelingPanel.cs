@@ -11,7 +11,7 @@ public class DestroyAllChangelingPanel : TargetItem {
 	int GetTotalNoOfChangelings() {
 		if (! GameLogicAbstract.GameInProgress() ) {
 			Debug.LogWarning("no The.gameLogic found for jelly item");
-			return currentLevelCod.GetTotalNoOfChangelings();
+			return currentLevel.GetTotalNoOfChangelings();
 		}
 		return The.gameLogic.TotalNoOfChangelings;
 	}

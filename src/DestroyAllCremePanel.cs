@@ -10,7 +10,7 @@ public class DestroyAllCremePanel : TargetItem {
 	int GetTotalNoOfCream() {
 		if (! GameLogicAbstract.GameInProgress() ) {
 			Debug.LogWarning("no The.gameLogic found for jelly item");
-			return currentLevelCod.GetTotalNoOfCreme();
+			return currentLevel.GetTotalNoOfCreme();
 		}
 		return The.gameLogic.TotalNoOfCreme;
 	}

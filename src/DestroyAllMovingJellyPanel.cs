@@ -10,7 +10,7 @@ public class DestroyAllMovingJellyPanel : TargetItem {
 	int GetTotalNoOfMovingJellies() {
 		if (! GameLogicAbstract.GameInProgress() ) {
 			Debug.LogWarning("no The.gameLogic found for TotalNoOfMovingJellies item");
-			return currentLevelCod.GetTotalNoOfMovingJellies();
+			return currentLevel.GetTotalNoOfMovingJellies();
 		}
 		return The.gameLogic.TotalNoOfMovingJellies;
 	}
