@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Server error body with a numeric code and message.
 /// </summary>
-public class ErrorRequest : RequestDecoder<GameUpdate>
+public class ErrorRequest : RequestDecoder<ErrorRequest>
 {
     public int code;
     public string error;
