@@ -2,11 +2,11 @@ public class Jelly : AbstractJelly
 {
     private int layers;
 
-    public virtual void ManualStart(Cell cell1, int layers1)
+    public virtual void ManualStart(Cell cell, int layers)
     {
-        layers = layers1;
+        this.layers = layers;
 
-        base.ManualStart(cell1);
+        base.ManualStart(cell);
     }
 
     public override void OnCandyKilled()
