@@ -99,10 +99,10 @@ public class SaveTransactions : RequestDecoder<SaveTransactions>
         return lastTransactionNumber;
     }
 
-    public void FinishTransaction(int transaction)
+    public void FinishTransaction(int transactionNumber)
     {
         // An unknown number is ignored by Remove, but the journal is still saved.
-        transactions.Remove(transaction);
+        transactions.Remove(transactionNumber);
         Save();
     }
 
