@@ -60,12 +60,12 @@ public class LevelButtonNew : MonoBehaviour
         Debug.Log("Setting level index for button" + index);
     }
 
-    internal void SetCampaignAndLevelIndex(Campaign campaign1, int levelIndex1, int subLevelIndex1)
+    internal void SetCampaignAndLevelIndex(Campaign campaign, int levelIndex, int subLevelIndex)
     {
-        levelIndex = levelIndex1;
-        campaign = campaign1;
-        subLevelIndex = subLevelIndex1;
-        SetLevelIndex(levelIndex1);
+        this.levelIndex = levelIndex;
+        this.campaign = campaign;
+        this.subLevelIndex = subLevelIndex;
+        SetLevelIndex(levelIndex);
     }
 
     internal LevelButtonNew GetPrevLevelButtonIndex()
@@ -73,9 +73,7 @@ public class LevelButtonNew : MonoBehaviour
         if (subLevelIndex > 0)
         {
             CampaignLevelIndex index = CampaignLevelIndex.ConstructCorrectLevelIndex(campaign, levelIndex);
-            int subLevelIndex1 = subLevelIndex - 1;
-            LevelButtonNew prevButton = GetLevelButtonIndex(index, subLevelIndex1);
-            return prevButton;
+            return GetLevelButtonIndex(index, subLevelIndex - 1);
         }
         else
         {
@@ -84,8 +82,7 @@ public class LevelButtonNew : MonoBehaviour
             // FindButtonByClosestIndex then falls back to the highest sub-level at or below 5 that
             // exists.
             int sublevel = 5;
-            LevelButtonNew prevButton = GetLevelButtonIndex(index, sublevel);
-            return prevButton;
+            return GetLevelButtonIndex(index, sublevel);
         }
     }
 
@@ -100,8 +97,7 @@ public class LevelButtonNew : MonoBehaviour
             // Without a WorldMapLogic instance, this falls back to scanning every LevelButtonNew
             // in the scene.
             LevelButtonNew[] levelButtons = FindObjectsOfType(typeof(LevelButtonNew)) as LevelButtonNew[];
-            LevelButtonNew foundButton = FindButtonByClosestIndex(campaignLevelIndex, subIndex, new List<LevelButtonNew>(levelButtons));
-            return foundButton;
+            return FindButtonByClosestIndex(campaignLevelIndex, subIndex, new List<LevelButtonNew>(levelButtons));
         }
     }
 
@@ -326,7 +322,7 @@ public class LevelButtonNew : MonoBehaviour
                     float verticalPosition = counter / maxInRow * offsetY;
                     int horizontalPosition = counter % maxInRow;
                     counter++;
-                    Vector2 vector2 = new Vector2(offsetX* horizontalPosition- horizontalOffsetX, bottomOffsetY+ verticalPosition);
+                    Vector2 position = new Vector2(offsetX* horizontalPosition- horizontalOffsetX, bottomOffsetY+ verticalPosition);
                     if (instant)
                     {
                         // With instantUid set, only that friend snaps into place and the rest
@@ -336,22 +332,22 @@ public class LevelButtonNew : MonoBehaviour
                             // Running tweens are switched off first. A still-enabled TweenPosition
                             // or TweenScale would overwrite the directly set position and scale on
                             // its next update.
-                            TweenPosition tempPosition = friendButton.GetComponent<TweenPosition>();
-                            if (tempPosition)
+                            TweenPosition tweenPosition = friendButton.GetComponent<TweenPosition>();
+                            if (tweenPosition)
                             {
-                                tempPosition.enabled = false;
+                                tweenPosition.enabled = false;
                             }
-                            TweenScale tempScale = friendButton.GetComponent<TweenScale>();
-                            if (tempScale)
+                            TweenScale tweenScale = friendButton.GetComponent<TweenScale>();
+                            if (tweenScale)
                             {
-                                tempScale.enabled = false;
+                                tweenScale.enabled = false;
                             }
-                            friendButton.transform.localPosition = vector2;
+                            friendButton.transform.localPosition = position;
                             friendButton.transform.localScale = scale * Vector3.one;
                             continue;
                         }
                     }
-                    TweenPosition tp = TweenPosition.Begin(friendButton.gameObject, delay, vector2);
+                    TweenPosition tp = TweenPosition.Begin(friendButton.gameObject, delay, position);
                     tp.method = UITweener.Method.EaseOut;
                     TweenScale.Begin(friendButton.gameObject, 0.5f, scale * Vector3.one);
                 }
@@ -622,11 +618,11 @@ public class LevelButtonNewNGUI : LevelButtonNew  {
     /// Stores the new level without refreshing visuals. Meant for use before FlyAway, since FlyIn
     /// applies the values.
     /// </summary>
-    public void PreSetCampaignAndLevelIndex(Campaign campaign1, int levelIndex1, int subLevelIndex1)
+    public void PreSetCampaignAndLevelIndex(Campaign campaign, int levelIndex, int subLevelIndex)
     {
-        campaign = campaign1;
-        levelIndex = levelIndex1;
-        subLevelIndex = subLevelIndex1;
+        this.campaign = campaign;
+        this.levelIndex = levelIndex;
+        this.subLevelIndex = subLevelIndex;
     }
     
 }
