@@ -463,10 +463,10 @@ public class FriendInfo : RequestDecoder<FriendInfo>
                 uiTexture.height = (int) height;
             }
 
-            var meshRendered = photoTexture.GetComponent<MeshRenderer>();
-            if (meshRendered != null)
+            var meshRenderer = photoTexture.GetComponent<MeshRenderer>();
+            if (meshRenderer != null)
             {
-                meshRendered.material.mainTexture = mTex;
+                meshRenderer.material.mainTexture = mTex;
             }
         }
         else
