@@ -19,16 +19,14 @@ public class ReferralRequest : AbstractRequest
 
 	public static ReferralRequest Deserialize (string s)
 	{
-		JsonObject o = JsonObject.Parse (s);
-		return DeserializeJson (o);
+		return DeserializeJson (JsonObject.Parse (s));
 	}
 
 	public static ReferralRequest DeserializeJson (JsonObject source)
 	{
 		// A null source yields null rather than a request with no uid.
 		if (source == null) return null;
-		ReferralRequest result = new ReferralRequest { uid = source.GetString ("uid")};
-		return result;
+		return new ReferralRequest { uid = source.GetString ("uid")};
 	}
 
 	public override string Serialize ()
@@ -54,8 +52,7 @@ public class ReferralRequest : AbstractRequest
 
 	public static AbstractRequest ReportReferer (string uid)
 	{
-		ReferralRequest request = new ReferralRequest (uid);
-		return Server.WrapRequest (request);
+		return Server.WrapRequest (new ReferralRequest (uid));
 	}
 
 

@@ -47,8 +47,7 @@ public class UpdateDataRequest : AbstractRequest
 
     public static UpdateDataRequest GetUpdateDataRequest(string data)
     {
-        var request = new UpdateDataRequest { data = data };
         // The cast assumes WrapRequest returns the same request type it is given.
-        return (UpdateDataRequest)Server.WrapRequest(request);
+        return (UpdateDataRequest)Server.WrapRequest(new UpdateDataRequest { data = data });
     }
 }
