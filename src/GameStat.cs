@@ -57,7 +57,7 @@ public class GameStat : AbstractRequest
         // Zero times are omitted, so a stat created in the very first frame loses these keys.
         if (this.time != 0f)
         {
-            source.Add("time", new JSONValue((double) this.time));
+            source.Add("time", new JSONValue(this.time));
         }
         if (this.date != null)
         {
@@ -65,7 +65,7 @@ public class GameStat : AbstractRequest
         }
         if (this.sceneTime != 0f)
         {
-            source.Add("sceneTime", new JSONValue((double) this.sceneTime));
+            source.Add("sceneTime", new JSONValue(this.sceneTime));
         }
         if (this.platform != null)
         {
@@ -73,7 +73,7 @@ public class GameStat : AbstractRequest
         }
         if (this.rubies != 0)
         {
-            source.Add("rubies", new JSONValue((long) this.rubies));
+            source.Add("rubies", new JSONValue(this.rubies));
         }
         return source;
     }
@@ -156,7 +156,7 @@ public class ErrorEvent : GameStat
         }
         if (this.time != 0f)
         {
-            source.Add("time", new JSONValue((double) this.time));
+            source.Add("time", new JSONValue(this.time));
         }
         if (this.date != null)
         {
@@ -164,7 +164,7 @@ public class ErrorEvent : GameStat
         }
         if (this.sceneTime != 0f)
         {
-            source.Add("sceneTime", new JSONValue((double) this.sceneTime));
+            source.Add("sceneTime", new JSONValue(this.sceneTime));
         }
         if (this.platform != null)
         {
@@ -172,7 +172,7 @@ public class ErrorEvent : GameStat
         }
         if (this.rubies != 0)
         {
-            source.Add("rubies", new JSONValue((long) this.rubies));
+            source.Add("rubies", new JSONValue(this.rubies));
         }
         return source;
     }
@@ -244,7 +244,7 @@ public class GameInit : GameStat
         }
         if (this.diamonds != 0)
         {
-            source.Add("diamonds", new JSONValue((long) this.diamonds));
+            source.Add("diamonds", new JSONValue(this.diamonds));
         }
         if (this.id != null)
         {
@@ -288,7 +288,7 @@ public class GameInit : GameStat
         }
         if (this.time != 0f)
         {
-            source.Add("time", new JSONValue((double) this.time));
+            source.Add("time", new JSONValue(this.time));
         }
         if (this.date != null)
         {
@@ -296,7 +296,7 @@ public class GameInit : GameStat
         }
         if (this.sceneTime != 0f)
         {
-            source.Add("sceneTime", new JSONValue((double) this.sceneTime));
+            source.Add("sceneTime", new JSONValue(this.sceneTime));
         }
         if (this.platform != null)
         {
@@ -304,7 +304,7 @@ public class GameInit : GameStat
         }
         if (this.rubies != 0)
         {
-            source.Add("rubies", new JSONValue((long) this.rubies));
+            source.Add("rubies", new JSONValue(this.rubies));
         }
         return source;
     }
@@ -373,7 +373,7 @@ public class GameStolenStat : GameStat
         }
         if (this.time != 0f)
         {
-            source.Add("time", new JSONValue((double) this.time));
+            source.Add("time", new JSONValue(this.time));
         }
         if (this.date != null)
         {
@@ -381,7 +381,7 @@ public class GameStolenStat : GameStat
         }
         if (this.sceneTime != 0f)
         {
-            source.Add("sceneTime", new JSONValue((double) this.sceneTime));
+            source.Add("sceneTime", new JSONValue(this.sceneTime));
         }
         if (this.platform != null)
         {
@@ -389,7 +389,7 @@ public class GameStolenStat : GameStat
         }
         if (this.rubies != 0)
         {
-            source.Add("rubies", new JSONValue((long) this.rubies));
+            source.Add("rubies", new JSONValue(this.rubies));
         }
         return source;
     }

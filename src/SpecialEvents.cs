@@ -202,16 +202,16 @@ public class ChallengeEvent : SpecialEvent
         // nothing on a round trip.
         if (this.levels != 0)
         {
-            source.Add("levels", new JSONValue((long) this.levels));
+            source.Add("levels", new JSONValue(this.levels));
         }
         source.Add("rewardType", this.rewardType.ToString().EncodeNonAsciiCharacters());
         if (this.rewardAmount != 0)
         {
-            source.Add("rewardAmount", new JSONValue((long) this.rewardAmount));
+            source.Add("rewardAmount", new JSONValue(this.rewardAmount));
         }
         if (this.durationHours != 0)
         {
-            source.Add("durationHours", new JSONValue((long) this.durationHours));
+            source.Add("durationHours", new JSONValue(this.durationHours));
         }
         if (id != 0)
         {
@@ -317,11 +317,11 @@ public class SaleEvent : SpecialEvent
         }
         if (this.cooldownHours != 0)
         {
-            source.Add("cooldownHours", new JSONValue((long) this.cooldownHours));
+            source.Add("cooldownHours", new JSONValue(this.cooldownHours));
         }
         if (this.durationHours != 0)
         {
-            source.Add("durationHours", new JSONValue((long) this.durationHours));
+            source.Add("durationHours", new JSONValue(this.durationHours));
         }
         if (id != 0)
         {
